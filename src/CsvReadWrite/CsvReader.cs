@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.IO;
+
+namespace CsvReadWrite
+{
+    public static class StreamReaderExtention
+    {
+        /// <summary>
+        /// 指定文字で改行
+        /// </summary>
+        /// <param name="sr">StreamReader</param>
+        /// <param name="delimiter">区切り文字</param>
+        public static string ReadLine(this StreamReader sr, string delimiter)
+        {
+            StringBuilder builder = new StringBuilder();
+            char[] cTemp = new char[1];
+            StringBuilder delimiterSearch = new StringBuilder();
+            bool isBreak = false;
+            do
+            {
+                sr.Read(cTemp, 0, 1);
+                builder.Append(cTemp);
+                delimiterSearch.Append(cTemp);
+                string tmpStr = delimiterSearch.ToString();
+                char tmpChar = cTemp[0];
+                int tmpLen = tmpStr.Length;
+                char tmpStartChar = tmpChar;
+
+                if (!delimiter.StartsWith(delimiterSearch.ToString()))
+                {
+                    delimiterSearch = new StringBuilder();
+                }
+                else
+                {
+                    if (delimiter == delimiterSearch.ToString())
+                        isBreak = true;
+                }
+            } while (!sr.EndOfStream && !isBreak);
+            if (builder.Length <= 1)
+            {
+                return null;
+            }
+            else
+            {
+                if (isBreak)
+                {
+                    builder = builder.Remove(builder.Length - delimiter.Length, delimiter.Length);
+                }
+                return builder.ToString();
+            }
+        }
+    }
+
+    public class CsvReader : IDisposable
+    {
+        public CsvReader(string path) : this(path, Encoding.Default) { }
+
+        bool isQuotedField = false;
+
+        StreamReader stream = null;
+
+        #region 初期化
+
+        /// <summary>
+        ///  指定されたパスのCSV ファイルにアタッチして CsvReader オブジェクトを初期化
+        /// </summary>
+        /// <param name="path">読み込むファイル名</param>
+        /// <param name="encoding">エンコード名</param>
+        public CsvReader(string path, Encoding encoding)
+        {
+            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+            stream = new StreamReader(fs, encoding);
+        }
+        /// <summary>
+        /// Streamから取得
+        /// </summary>
+        /// <param name="stream"></param>
+        public CsvReader(Stream stream)
+        {
+            this.stream = new StreamReader(stream);
+        }
+        /// <summary>
+        /// StringBuilderから取得
+        /// </summary>
+        /// <param name="data"></param>
+        public CsvReader(StringBuilder data)
+        {
+            byte[] byteData = Encoding.Unicode.GetBytes(data.ToString());
+            MemoryStream ms = new MemoryStream(byteData);
+            stream = new StreamReader(ms);
+        }
+        #endregion
+
+        public void Close()
+        {
+            if (stream == null) return;
+            stream.Close();
+        }
+
+        /// <summary>
+        /// 現在のインスタンスで使用しているすべてのリソースを解放
+        /// </summary>
+        public void Dispose()
+        {
+            if (stream == null) return;
+            stream.Close();
+            stream.Dispose();
+            stream = null;
+        }
+
+        /// <summary>
+        /// CSVファイルから行データを1行だけ読み込む
+        /// </summary>
+        public List<string> ReadRow()
+        {
+            string[] fieldString;
+            string row, field;
+            List<string> rowList;
+
+            StreamReader streamReader = stream;
+
+            if ((row = streamReader.ReadLine()) != null)
+            {
+                rowList = new List<string>();
+                fieldString = row.Split(",".ToCharArray());
+
+                for (int i = 0; i < fieldString.Length; i++)
+                {
+                    field = fieldString[i];
+                    string tmp = field.Trim("\"'".ToCharArray());
+                    rowList.Add(tmp);
+                }
+
+                return rowList;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// CSVファイルからデータをすべて読み込む
+        /// </summary>
+        public List<List<string>> ReadToEnd()
+        {
+            List<List<string>> data = new List<List<string>>();
+            List<string> rowData = new List<string>();
+
+            while ((rowData = ReadRow()) != null)
+            {
+                data.Add(rowData);
+            }  
+            return data;
+        }
+    }
+}

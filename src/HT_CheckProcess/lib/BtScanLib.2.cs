@@ -1,0 +1,4 @@
+namespace HT_CheckProcess.lib
+{
+    public delegate void ScanEventHandler(string result);
+}
