@@ -156,7 +156,7 @@ namespace HT_CheckProcess
         {
             if (Screen.PrimaryScreen.Bounds.Width == 240)
             {
-                HT_CheckProcess.resolution.ScreenSize.VGAtoQVGA(this);
+                resolution.ScreenSize.VGAtoQVGA(this);
             }
 
             this.MaximizeBox = !this.MaximizeBox;
@@ -164,7 +164,7 @@ namespace HT_CheckProcess
 
             _Form_LoginInstance = this;
             String _exeName = this.GetType().Assembly.GetModules()[0].FullyQualifiedName;
-            int _index = _exeName.LastIndexOf("\\");
+            int _index = _exeName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 
             AppPath = _exeName.Substring(0, _index);
 

@@ -1,4 +1,0 @@
-namespace HT_CheckProcess.lib
-{
-    public delegate void ScanEventHandler(string result);
-}
