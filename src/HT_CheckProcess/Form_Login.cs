@@ -101,7 +101,7 @@ namespace HT_CheckProcess
 
         private void txtPassword_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode.ToString() == "Return")
+            if (e.KeyCode == Keys.Return)
                 btnLogin_Click(sender, e);
         }
 
