@@ -139,10 +139,10 @@ namespace Bt.ScanLib
                 if (oldest == null)
                     return;
                 pending = File.ReadAllBytes(oldest.FullName);
+                foreach (MessageWindow window in windows)
+                    window.Post(SCAN_STATE_READ, IntPtr.Zero);
                 oldest.Delete();
             }
-            foreach (MessageWindow window in windows)
-                window.Post(SCAN_STATE_READ, IntPtr.Zero);
         }
     }
 }
