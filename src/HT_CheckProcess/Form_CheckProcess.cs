@@ -49,7 +49,7 @@ namespace HT_CheckProcess
             InitializeComponent();
             _offLine = offLine;
             _userName = userName;
-            cbxOffLine.Checked = _offLine;
+            cbxOffLine.CheckState = _offLine ? CheckState.Checked : CheckState.Unchecked;
             btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
             btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
             btScanLib.Debug = false;
@@ -622,7 +622,7 @@ namespace HT_CheckProcess
                 else if (dlgResult == DialogResult.No)
                 {
                     IsNo = true;
-                    cbxOffLine.Checked = true;
+                    cbxOffLine.CheckState = CheckState.Checked;
                 }
             }
         }

@@ -297,7 +297,7 @@ namespace HT_CheckProcess
                 else if (DR == System.Windows.Forms.DialogResult.No)
                 {
                     IsNo = true;
-                    cbxOffLine.Checked = true;
+                    cbxOffLine.CheckState = CheckState.Checked;
                 }
             }
         }
