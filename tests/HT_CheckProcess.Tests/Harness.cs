@@ -65,7 +65,7 @@ namespace HT_CheckProcess.Tests
             free.Stop();
             string db = Path.Combine(Path.GetTempPath(), "ht_test_" + Process.GetCurrentProcess().Id + ".sqlite");
             File.Delete(db);
-            File.WriteAllText(AppDir + "/Settings.csv", "01,127.0.0.1," + Port + ",TCSDB,sa,checkprocess\n");
+            File.WriteAllText(AppDir + "/Settings.csv", "07,127.0.0.1," + Port + ",TCSDB,sa,checkprocess\n");
             Process server = Process.Start(new ProcessStartInfo("mono",
                 string.Format("\"{0}\" \"{1}\" \"{2}\" {3}", Path.Combine(Bin, "SqlServer.exe"), db, Path.Combine(Bin, "Database/schema.sql"), Port))
                 { UseShellExecute = false, RedirectStandardOutput = true });
@@ -112,7 +112,24 @@ namespace HT_CheckProcess.Tests
             File.WriteAllText(path, text);
             File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(-2));
             WaitFor(() => !File.Exists(path));
-            Do(() => { });
+            Settle();
+        }
+
+        /// <summary>
+        /// Waits until the program has done with what it was handling: the UI thread runs its own
+        /// message loop again, not a dialog's, or a dialog is showing.
+        /// </summary>
+        static void Settle()
+        {
+            WaitFor(() => Do(() => new StackTrace().GetFrames().Count(f => f.GetMethod().Name == "RunLoop") == 1
+                || Application.OpenForms.Cast<Form>().Any(f => f.Modal && f.Visible)));
+        }
+
+        /// <summary>A click on the control, as the user gives it.</summary>
+        public static void Click(Control control)
+        {
+            Post(() => Call(control, "OnClick", EventArgs.Empty));
+            Settle();
         }
 
         public static void WaitFor(Func<bool> condition)
@@ -150,6 +167,7 @@ namespace HT_CheckProcess.Tests
             Post(() => (Field<Button[]>(dialog, "buttons") ?? dialog.Controls.OfType<Button>().ToArray())
                 .First(b => b.Text == button).PerformClick());
             WaitFor(() => Dialog() != dialog);
+            Settle();
         }
 
         /// <summary>The message that the next dialog shows, answered with its button.</summary>
@@ -173,7 +191,8 @@ namespace HT_CheckProcess.Tests
 
         public static void Call(object o, string method, params object[] args)
         {
-            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null,
+                args.Select(a => a == null ? typeof(object) : a.GetType()).ToArray(), null).Invoke(o, args);
         }
 
         /// <summary>

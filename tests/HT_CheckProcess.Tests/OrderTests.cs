@@ -55,19 +55,6 @@ namespace HT_CheckProcess.Tests
             return Do(() => Field<TextBox>(form, name).Text);
         }
 
-        /// <summary>Scans the three pairs that pack Sheet; returns the messages of the OK screens.</summary>
-        static string[] PackSheet()
-        {
-            Scan(OneWay("S1", "AAAAA-BBBBB"));
-            Scan(CustomerKanban("ORD1", "AAAAA-BBBBB", "C1"));
-            Scan(OneWay("S2", "AAAAA-BBBBB"));
-            Scan(CustomerKanban("ORD1", "AAAAA-BBBBB", "C2"));
-            string rowDone = Expect("OK");
-            Scan(OneWay("S3", "CCCCC-DDDDD"));
-            Scan(CustomerKanban("ORD1", "CCCCC-DDDDD", "C3"));
-            return new[] { rowDone, Expect("OK"), Expect("OK") };
-        }
-
         [Fact]
         public void OffLineOrderIsCheckedAndLoggedToCsv()
         {
@@ -98,6 +85,147 @@ namespace HT_CheckProcess.Tests
             Assert.Equal(new[] { CustomerKanban("ORD1", "AAAAA-BBBBB", "C1"), "OP01" }, first.Skip(9));
             Assert.StartsWith(OneWay("S3", "CCCCC-DDDDD") + ",S3,ORD1,PART-C,CCCCC-DDDDD,1,1,", log[3]);
             Assert.Equal("", Box(form, "txtPKLNo"));
+        }
+
+        [Fact]
+        public void OnLineOrderIsSavedWhenEverySheetRowIsPacked()
+        {
+            Open(false);
+            Scan(Sheet);
+            Scan(OneWay("S1", "AAAAA-BBBBB"));
+            Scan(CustomerKanban("ORD1", "AAAAA-BBBBB", "C1"));
+            Scan(OneWay("S2", "AAAAA-BBBBB"));
+            Scan(CustomerKanban("ORD1", "AAAAA-BBBBB", "C2"));
+            Assert.Equal("แพ็คถูกต้อง", Expect("OK"));
+            Assert.Equal(0, Query("select * from TT_CHECK_PROCESS").Rows.Count);
+            Scan(OneWay("S3", "CCCCC-DDDDD"));
+            Scan(CustomerKanban("ORD1", "CCCCC-DDDDD", "C3"));
+            Expect("OK");
+            Assert.Equal("แพ็คเสร็จสมบรูณ์", Expect("OK"));
+
+            var rows = Query("select * from TT_CHECK_PROCESS order by SERIAL").Rows;
+            Assert.Equal(3, rows.Count);
+            Assert.Equal(new object[] { OneWay("S1", "AAAAA-BBBBB"), "S1", "ORD1", "PART-A", "AAAAA-BBBBB", 2L, 1L,
+                DateTime.Now.ToString("yyyyMMdd") }, rows[0].ItemArray.Take(8));
+            Assert.Equal(new object[] { CustomerKanban("ORD1", "AAAAA-BBBBB", "C1").Trim(), "OP01" }, rows[0].ItemArray.Skip(9));
+            Assert.Equal(new object[] { "S3", "ORD1", "PART-C", "CCCCC-DDDDD", 1L, 1L }, rows[2].ItemArray.Skip(1).Take(6));
+            Assert.False(File.Exists(ScanLog));
+        }
+
+        [Fact]
+        public void OnLineDuplicatesRaiseNgThatOnlyALeaderOrAdminClears()
+        {
+            Sql("insert into TT_CHECK_PROCESS (QRKANBAN, SERIAL, PKL_NO, CUST_SERIAL) values ('" + OneWay("S9", "AAAAA-BBBBB") +
+                "', 'S9', 'ORD9', '" + CustomerKanban("ORD1", "AAAAA-BBBBB", "C9").Trim() + "')");
+            Form_CheckProcess form = Open(false);
+            Scan("ORD9,AAAAA-BBBBB,1\n$");
+            Form warning = WaitDialog();
+            Assert.Equal("สแกน Order Customer No. ซ้ำ", Text(warning));
+            int printed = Output.Length;
+            Scan("OP01");
+            Assert.Equal("โปรดสแกน LEADER หรือ ADMIN", Expect("OK"));
+            Assert.Contains("buzzer 400 ms x1", Output.Substring(printed));
+            Assert.Contains("vibrator 100 ms x1", Output.Substring(printed));
+            Assert.Same(warning, Dialog());
+            Scan("LD01");
+            Assert.Null(Dialog());
+            Assert.Equal("", Box(form, "txtPKLNo"));
+
+            Scan(Sheet);
+            Scan(OneWay("S9", "AAAAA-BBBBB"));
+            Assert.Equal("สแกน 1-Way Kanban ซ้ำ", Text(WaitDialog()));
+            Scan("AD01");
+            Assert.Null(Dialog());
+            Scan(OneWay("S1", "AAAAA-BBBBB"));
+            Scan(CustomerKanban("ORD1", "AAAAA-BBBBB", "C9"));
+            Assert.Equal("สแกน Kanban ลูกค้าซ้ำ", Text(WaitDialog()));
+            Scan("LD01%3333");
+            Assert.Null(Dialog());
+            Assert.Equal(new[] { "AAAAA-BBBBB 2 0", "CCCCC-DDDDD 1 0" }, Grid(form));
+        }
+
+        [Fact]
+        public void OffLineRejectsWrongScansAndAnyScanClearsTheNgScreen()
+        {
+            Form_CheckProcess form = Open(true);
+            Scan("ORD1,AAAAA-BBBBB,2\nORD1,CCCCC-DDDDD\n$");
+            Assert.Equal("สแกน Customer Order ไม่ถูกต้อง", Expect("OK"));
+            Assert.Equal("", Box(form, "txtPKLNo"));
+            Reset();
+            form = Open(true);
+            Scan(Sheet);
+            Scan("ORD1,AAAAA-BBBBB,2");
+            Assert.Equal("โปรดสแกน 1Way Kanban", Expect("OK"));
+            Scan(OneWay("S5", "EEEEE-FFFFF"));
+            Assert.Equal("สแกน 1Way Kanban ไม่ถูกต้อง", Text(WaitDialog()));
+            Scan("anything");
+            Assert.Null(Dialog());
+            Scan(OneWay("S1", "AAAAA-BBBBB"));
+            Scan(OneWay("S2", "AAAAA-BBBBB"));
+            Assert.Equal("โปรดสแกน Kanban ลูกค้า", Expect("OK"));
+            Scan(CustomerKanban("ORD2", "AAAAA-BBBBB", "C1"));
+            Assert.Equal("สแกน Customer Order ไม่ถูกต้อง", Text(WaitDialog()));
+            Scan("anything");
+            Scan(CustomerKanban("ORD1", "CCCCC-DDDDD", "C1"));
+            Assert.Equal("สแกน Customer Part ไม่ถูกต้อง", Text(WaitDialog()));
+            Scan("anything");
+            Scan(CustomerKanban("ORD1", "AAAAA-BBBBB", "C1"));
+            Assert.Equal(new[] { "AAAAA-BBBBB 2 1", "CCCCC-DDDDD 1 0" }, Grid(form));
+            Scan(OneWay("S1", "AAAAA-BBBBB"));
+            Assert.Equal("สแกน 1Way Kanban ซ้ำ", Text(WaitDialog()));
+            Scan("anything");
+            Scan(OneWay("S2", "AAAAA-BBBBB"));
+            Scan(CustomerKanban("ORD1", "AAAAA-BBBBB", "C1"));
+            Assert.Equal("สแกน Kanban ลูกค้าซ้ำ", Text(WaitDialog()));
+            Scan("anything");
+            Assert.Null(Dialog());
+            Assert.Equal(new[] { "AAAAA-BBBBB 2 1", "CCCCC-DDDDD 1 0" }, Grid(form));
+        }
+
+        [Fact]
+        public void GoingOffLineAsksForTheCodeAndTheHourPutsItBackOnLine()
+        {
+            Form_CheckProcess form = Open(false);
+            CheckBox offLine = Do(() => Field<CheckBox>(form, "cbxOffLine"));
+            Click(offLine);
+            Form password = WaitDialog();
+            Do(() => Field<TextBox>(password, "txtPassword").Text = "1234");
+            Answer(password, "ยืนยัน");
+            Assert.True(Do(() => offLine.Checked && Field<Timer>(form, "timer1").Enabled));
+            Do(() => Call(form, "timer1_Tick", null, EventArgs.Empty));
+            Assert.False(Do(() => offLine.Checked));
+            Assert.Null(Dialog());
+        }
+
+        [Fact]
+        public void TheHourEndingMidOrderEndsTheProgramOnceTheOrderIsSaved()
+        {
+            Form_CheckProcess form = Open(true);
+            Scan("ORD1,AAAAA-BBBBB,1\n$");
+            Do(() => Call(form, "timer1_Tick", null, EventArgs.Empty));
+            Assert.True(Do(() => Field<CheckBox>(form, "cbxOffLine").Checked));
+            int exits = Exits;
+            Scan(OneWay("S1", "AAAAA-BBBBB"));
+            Scan(CustomerKanban("ORD1", "AAAAA-BBBBB", "C1"));
+            Expect("OK");
+            Assert.Equal(exits, Exits);
+            Expect("OK");
+            WaitFor(() => Exits == exits + 1);
+            Assert.Equal(2, File.ReadAllLines(ScanLog).Length);
+        }
+
+        [Fact]
+        public void CloseAsksFirst()
+        {
+            Form_CheckProcess form = Open(false);
+            int exits = Exits;
+            Click(Do(() => Field<Button>(form, "btnClose")));
+            Assert.Equal("คุณต้องการปิดโปรแกรมหรือไม่ ?", Expect("No"));
+            Assert.True(Do(() => form.Visible));
+            Click(Do(() => Field<Button>(form, "btnClose")));
+            Expect("Yes");
+            WaitFor(() => Exits == exits + 1);
+            Assert.True(Do(() => form.IsDisposed));
         }
     }
 }
