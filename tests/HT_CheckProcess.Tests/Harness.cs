@@ -18,6 +18,19 @@ using Xunit;
 
 namespace HT_CheckProcess.Tests
 {
+    /// <summary>All test classes share the program's one UI thread and the database server.</summary>
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<ProgramCollection.Server>
+    {
+        public class Server : IDisposable
+        {
+            public void Dispose()
+            {
+                Harness.StopDatabase();
+            }
+        }
+    }
+
     static class Harness
     {
         public const string AppDir = "/FlashDisk/BT_FILES/drv1/QUAVEZO";
@@ -28,6 +41,7 @@ namespace HT_CheckProcess.Tests
         static Control invoker;
         static int scans;
         public static int Port;
+        static Process server;
         public static int Exits;
 
         static Harness()
@@ -66,11 +80,15 @@ namespace HT_CheckProcess.Tests
             string db = Path.Combine(Path.GetTempPath(), "ht_test_" + Process.GetCurrentProcess().Id + ".sqlite");
             File.Delete(db);
             File.WriteAllText(AppDir + "/Settings.csv", "07,127.0.0.1," + Port + ",TCSDB,sa,checkprocess\n");
-            Process server = Process.Start(new ProcessStartInfo("mono",
+            server = Process.Start(new ProcessStartInfo("mono",
                 string.Format("\"{0}\" \"{1}\" \"{2}\" {3}", Path.Combine(Bin, "SqlServer.exe"), db, Path.Combine(Bin, "Database/schema.sql"), Port))
                 { UseShellExecute = false, RedirectStandardOutput = true });
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (!server.HasExited) server.Kill(); };
             if (server.StandardOutput.ReadLine() == null) throw new InvalidOperationException("the SQL Server stand-in did not start");
+        }
+
+        public static void StopDatabase()
+        {
+            if (!server.HasExited) server.Kill();
         }
 
         /// <summary>Empties the tables and adds the users the tests log in with.</summary>

@@ -7,6 +7,7 @@ using static HT_CheckProcess.Tests.Harness;
 namespace HT_CheckProcess.Tests
 {
     /// <summary>Form_Login: the user list, log-in by password and by badge, Off Line, Close.</summary>
+    [Collection("Program")]
     public class LoginTests : IDisposable
     {
         readonly Form_Login login;

@@ -9,6 +9,7 @@ using static HT_CheckProcess.Tests.Harness;
 namespace HT_CheckProcess.Tests
 {
     /// <summary>Form_CheckProcess: orders checked by scans, on-line and off-line.</summary>
+    [Collection("Program")]
     public class OrderTests : IDisposable
     {
         const string Sheet = "ORD1,AAAAA-BBBBB,2\nORD1,CCCCC-DDDDD,1\n$";

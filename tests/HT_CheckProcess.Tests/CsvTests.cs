@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using CsvReadWrite;
+using Xunit;
+
+namespace HT_CheckProcess.Tests
+{
+    /// <summary>The CsvReadWrite library.</summary>
+    public class CsvTests
+    {
+        readonly string path = Path.GetTempFileName();
+
+        [Fact]
+        public void WriterQuotesFieldsWithACommaOrAQuote()
+        {
+            using (CsvWriter writer = new CsvWriter(path))
+                writer.WriteRow(new List<string> { "PART-A", "box, small", "say \"hi\"" });
+            Assert.Equal("PART-A,\"box, small\",\"say \"\"hi\"\"\"", File.ReadAllLines(path)[0]);
+        }
+
+        [Fact]
+        public void ReaderReadsRowsWithQuotesTrimmed()
+        {
+            File.WriteAllText(path, "\"07\",'127.0.0.1',1433\nB,C\n");
+            using (CsvReader reader = new CsvReader(path))
+                Assert.Equal(new[] { new List<string> { "07", "127.0.0.1", "1433" }, new List<string> { "B", "C" } }, reader.ReadToEnd());
+        }
+
+        [Fact]
+        public void ReadLineSplitsOnTheGivenDelimiter()
+        {
+            using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes("ab||cd|e||fg"))))
+            {
+                Assert.Equal("ab", reader.ReadLine("||"));
+                Assert.Equal("cd|e", reader.ReadLine("||"));
+                Assert.Equal("fg", reader.ReadLine("||"));
+                Assert.Null(reader.ReadLine("||"));
+            }
+        }
+    }
+}
