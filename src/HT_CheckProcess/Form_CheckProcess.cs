@@ -56,7 +56,7 @@ namespace HT_CheckProcess
 
             btScanLib.Enable();
 
-            if (_offLine) {
+            if (offLine) {
                 timer1.Enabled = true;
             } else {
                 timer1.Enabled = false;
