@@ -197,6 +197,14 @@ namespace HT_CheckProcess.Tests
             return text;
         }
 
+        /// <summary>Types the code into the Form_Password that opens, and confirms it.</summary>
+        public static void EnterCode(string code)
+        {
+            Form password = WaitDialog();
+            Do(() => Field<TextBox>(password, "txtPassword").Text = code);
+            Answer(password, "ยืนยัน");
+        }
+
         public static T Field<T>(object o, string name)
         {
             for (Type t = o.GetType(); t != null; t = t.BaseType)

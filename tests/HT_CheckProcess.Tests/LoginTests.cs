@@ -94,18 +94,15 @@ namespace HT_CheckProcess.Tests
         {
             CheckBox offLine = Control<CheckBox>("cbxOffLine");
             Click(offLine);
-            Form password = WaitDialog();
-            Do(() => Field<TextBox>(password, "txtPassword").Text = "0000");
-            Click(Do(() => Field<Button>(password, "btnOK")));
+            EnterCode("0000");
             Assert.Equal("ใส่รหัสไม่ถูกต้อง", Expect("OK"));
-            Assert.Same(password, Dialog());
+            Form password = Dialog();
+            Assert.IsType<Form_Password>(password);
             Answer(password, "ยกเลิก");
             Assert.False(Do(() => offLine.Checked));
 
             Click(offLine);
-            password = WaitDialog();
-            Do(() => Field<TextBox>(password, "txtPassword").Text = "1234");
-            Answer(password, "ยืนยัน");
+            EnterCode("1234");
             Assert.True(Do(() => offLine.Checked && Control<Timer>("timer1").Enabled));
             Click(offLine);
             Assert.Equal("คุณต้องการเปลี่ยนเป็น OnLine หรือไม่ ?", Expect("No"));
@@ -115,17 +112,13 @@ namespace HT_CheckProcess.Tests
             Assert.False(Do(() => offLine.Checked || Control<Timer>("timer1").Enabled));
 
             Click(offLine);
-            password = WaitDialog();
-            Do(() => Field<TextBox>(password, "txtPassword").Text = "1234");
-            Answer(password, "ยืนยัน");
+            EnterCode("1234");
             Do(() => Call(login, "timer1_Tick_1", null, EventArgs.Empty));
             Assert.False(Do(() => offLine.Checked));
             Assert.Null(Dialog());
 
             Click(offLine);
-            password = WaitDialog();
-            Do(() => Field<TextBox>(password, "txtPassword").Text = "1234");
-            Answer(password, "ยืนยัน");
+            EnterCode("1234");
             Do(() => Control<ComboBox>("cmbUsername").SelectedItem = "OP01");
             Do(() => Control<Button>("btnLogin").PerformClick());
             Assert.True(Do(() => Field<CheckBox>(CheckScreen(), "cbxOffLine").Checked));

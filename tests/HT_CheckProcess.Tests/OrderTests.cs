@@ -184,18 +184,18 @@ namespace HT_CheckProcess.Tests
         }
 
         [Fact]
-        public void GoingOffLineAsksForTheCodeAndTheHourPutsItBackOnLine()
+        public void TheHourPutsItBackOnLineAndGoingOffLineAgainAsksForTheCode()
         {
-            Form_CheckProcess form = Open(false);
+            Form_CheckProcess form = Open(true);
             CheckBox offLine = Do(() => Field<CheckBox>(form, "cbxOffLine"));
-            Click(offLine);
-            Form password = WaitDialog();
-            Do(() => Field<TextBox>(password, "txtPassword").Text = "1234");
-            Answer(password, "ยืนยัน");
-            Assert.True(Do(() => offLine.Checked && Field<Timer>(form, "timer1").Enabled));
+            Timer timer = Do(() => Field<Timer>(form, "timer1"));
+            Assert.True(Do(() => offLine.Checked && timer.Enabled));
             Do(() => Call(form, "timer1_Tick", null, EventArgs.Empty));
-            Assert.False(Do(() => offLine.Checked));
+            Assert.False(Do(() => offLine.Checked || timer.Enabled));
             Assert.Null(Dialog());
+            Click(offLine);
+            EnterCode("1234");
+            Assert.True(Do(() => offLine.Checked && timer.Enabled));
         }
 
         [Fact]
