@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 dotnet build -nologo -v q HT_CheckProcess.slnx
 APP=/FlashDisk/BT_FILES/drv1/QUAVEZO
 mkdir -p "$APP/OFFLINE" db
-[ -f "$APP/Settings.csv" ] || cp src/HT_CheckProcess/Settings.csv "$APP/"
+cp src/HT_CheckProcess/Settings.csv "$APP/"
 export MONO_IOMAP=all BT_SCAN_DIR="${BT_SCAN_DIR:-/tmp/bt_scan}"
 mkdir -p "$BT_SCAN_DIR"
 PORT=$(head -1 "$APP/Settings.csv" | cut -d, -f3 | tr -d '\r')
