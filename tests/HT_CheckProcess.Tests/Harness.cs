@@ -40,7 +40,7 @@ namespace HT_CheckProcess.Tests
         static readonly StringWriter output = new StringWriter();
         static Control invoker;
         static int scans;
-        public static int Port;
+        static int Port;
         static Process server;
         public static int Exits;
 

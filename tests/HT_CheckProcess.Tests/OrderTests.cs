@@ -25,7 +25,7 @@ namespace HT_CheckProcess.Tests
             Reset();
         }
 
-        internal static Form_CheckProcess Open(bool offLine)
+        static Form_CheckProcess Open(bool offLine)
         {
             return Do(() =>
             {
@@ -35,12 +35,12 @@ namespace HT_CheckProcess.Tests
             });
         }
 
-        internal static string OneWay(string serial, string cust)
+        static string OneWay(string serial, string cust)
         {
             return "PCSYS$" + serial + "$PART-" + cust.Substring(0, 1) + "$LOT$" + cust.Replace("-", "") + "$BOX$10$A$B$C";
         }
 
-        internal static string CustomerKanban(string order, string cust, string serial)
+        static string CustomerKanban(string order, string cust, string serial)
         {
             return order.PadRight(15) + cust.Replace("-", "") + serial.PadRight(58);
         }
