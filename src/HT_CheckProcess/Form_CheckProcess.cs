@@ -140,6 +140,7 @@ namespace HT_CheckProcess
                                     btScanLib.Disable();
                                     Form frmWarn1 = new Form_Warning("สแกน Order Customer No. ซ้ำ",cbxOffLine.Checked);
                                     frmWarn1.ShowDialog();
+                                    frmWarn1.Dispose();
                                     this.txtPKLNo.Text = string.Empty;
                                     btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                                     btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
@@ -186,6 +187,7 @@ namespace HT_CheckProcess
                                     btScanLib.Disable();
                                     Form frmWarn1 = new Form_Warning("สแกน 1-Way Kanban ซ้ำ",cbxOffLine.Checked);
                                     frmWarn1.ShowDialog();
+                                    frmWarn1.Dispose();
                                     btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                                     btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                                     btScanLib.Debug = false;
@@ -220,6 +222,7 @@ namespace HT_CheckProcess
                                     btScanLib.Disable();
                                     Form frmWarn2 = new Form_Warning("สแกน 1Way Kanban ซ้ำ", cbxOffLine.Checked);
                                     frmWarn2.ShowDialog();
+                                    frmWarn2.Dispose();
                                     btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                                     btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                                     btScanLib.Debug = false;
@@ -235,6 +238,7 @@ namespace HT_CheckProcess
                             btScanLib.Disable();
                             Form frmWarn2 = new Form_Warning("สแกน 1Way Kanban ไม่ถูกต้อง",cbxOffLine.Checked);
                             frmWarn2.ShowDialog();
+                            frmWarn2.Dispose();
                             btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                             btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                             btScanLib.Debug = false;
@@ -271,6 +275,7 @@ namespace HT_CheckProcess
                                 btScanLib.Disable();
                                 Form frmWarn2 = new Form_Warning("สแกน Kanban ลูกค้าซ้ำ", cbxOffLine.Checked);
                                 frmWarn2.ShowDialog();
+                                frmWarn2.Dispose();
                                 btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                                 btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                                 btScanLib.Debug = false;
@@ -284,6 +289,7 @@ namespace HT_CheckProcess
                             btScanLib.Disable();
                             Form frmWarn2 = new Form_Warning("สแกน Customer Order ไม่ถูกต้อง", cbxOffLine.Checked);
                             frmWarn2.ShowDialog();
+                            frmWarn2.Dispose();
                             btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                             btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                             btScanLib.Debug = false;
@@ -299,6 +305,7 @@ namespace HT_CheckProcess
                             btScanLib.Disable();
                             Form frmWarn2 = new Form_Warning("สแกน Customer Part ไม่ถูกต้อง", cbxOffLine.Checked);
                             frmWarn2.ShowDialog();
+                            frmWarn2.Dispose();
                             btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                             btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                             btScanLib.Debug = false;
@@ -317,6 +324,7 @@ namespace HT_CheckProcess
                             btScanLib.Disable();
                             Form frmWarn2 = new Form_Warning("สแกน Kanban ลูกค้าซ้ำ", cbxOffLine.Checked);
                             frmWarn2.ShowDialog();
+                            frmWarn2.Dispose();
                             btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                             btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                             btScanLib.Debug = false;
@@ -411,6 +419,7 @@ namespace HT_CheckProcess
                             btScanLib.Disable();
                             Form frmWarn2 = new Form_Warning("สแกน Kanban ลูกค้าไม่ถูกต้อง", cbxOffLine.Checked);
                             frmWarn2.ShowDialog();
+                            frmWarn2.Dispose();
                             btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                             btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                             btScanLib.Debug = false;
@@ -595,6 +604,7 @@ namespace HT_CheckProcess
                     {
                         Form frmPword = new Form_Password();
                         frmPword.ShowDialog();
+                        frmPword.Dispose();
                         if (!Form_Login.isPassword)
                         {
                             IsPasswordClose = true;

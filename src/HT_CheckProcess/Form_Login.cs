@@ -268,6 +268,7 @@ namespace HT_CheckProcess
                     {
                         Form frm = new Form_Password();
                         frm.ShowDialog();
+                        frm.Dispose();
 
                         if (isPassword == false)
                         {

@@ -99,7 +99,7 @@ namespace HT_CheckProcess.Tests
             Form password = Dialog();
             Assert.IsType<Form_Password>(password);
             Answer(password, "ยกเลิก");
-            Assert.False(Do(() => offLine.Checked));
+            Assert.True(Do(() => !offLine.Checked && password.IsDisposed));
 
             Click(offLine);
             EnterCode("1234");

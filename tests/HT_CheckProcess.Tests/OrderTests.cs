@@ -215,6 +215,36 @@ namespace HT_CheckProcess.Tests
             Assert.Equal(2, File.ReadAllLines(ScanLog).Length);
         }
 
+        /// <summary>
+        /// Under Mono, a closed dialog left to the collector ends the process when the finalizer
+        /// clears the owner of the message box that it showed.
+        /// </summary>
+        [Fact]
+        public void PasswordAndNgDialogsThatShowedAMessageAreDisposedOnceClosed()
+        {
+            Sql("insert into TT_CHECK_PROCESS (PKL_NO) values ('ORD9')");
+            Form_CheckProcess form = Open(false);
+            Click(Do(() => Field<CheckBox>(form, "cbxOffLine")));
+            Form password = WaitDialog();
+            EnterCode("9999");
+            Expect("OK");
+            Answer(password, "ยกเลิก");
+            Scan("ORD9,AAAAA-BBBBB,1\n$");
+            Form warning = WaitDialog();
+            Scan("OP01");
+            Expect("OK");
+            Scan("LD01");
+            Assert.True(Do(() => password.IsDisposed && warning.IsDisposed));
+            password = warning = null;
+            for (int i = 0; i < 3; i++)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
+            Scan(Sheet);
+            Assert.Equal("ORD1", Box(form, "txtPKLNo"));
+        }
+
         [Fact]
         public void CloseAsksFirst()
         {
