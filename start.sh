@@ -17,5 +17,5 @@ EXE=src/HT_CheckProcess/bin/Debug/net48/HT_CheckProcess.exe
 if [ -n "$DISPLAY" ]; then
     mono "$EXE"
 else
-    xvfb-run -n 99 -s "-ac -screen 0 480x640x24" mono "$EXE"
+    xvfb-run -n 99 -s "-ac -screen 0 800x900x24" mono "$EXE"
 fi
