@@ -564,6 +564,7 @@ namespace HT_CheckProcess
             this.MaximizeBox = !this.MaximizeBox;
             this.MinimizeBox = !this.MinimizeBox;
             this.lstPartsTable.Clear();
+            this.dataGrid.DataSource = new BindingList<DisplayTable>(lstPartsTable);
             this.txtPKLNo.BackColor = Color.LightYellow;
             this.txtPartID.BackColor = Color.WhiteSmoke;
             this.txtCustPart.BackColor = Color.WhiteSmoke;

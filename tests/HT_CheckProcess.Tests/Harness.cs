@@ -143,10 +143,14 @@ namespace HT_CheckProcess.Tests
                 || Application.OpenForms.Cast<Form>().Any(f => f.Modal && f.Visible)));
         }
 
-        /// <summary>A click on the control, as the user gives it.</summary>
+        /// <summary>A click on the control, as the user gives it: the focus moves to it, then the click.</summary>
         public static void Click(Control control)
         {
-            Post(() => Call(control, "OnClick", EventArgs.Empty));
+            Post(() =>
+            {
+                control.Select();
+                Call(control, "OnClick", EventArgs.Empty);
+            });
             Settle();
         }
 
