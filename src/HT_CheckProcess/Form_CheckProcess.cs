@@ -565,6 +565,7 @@ namespace HT_CheckProcess
             this.MinimizeBox = !this.MinimizeBox;
             this.lstPartsTable.Clear();
             this.dataGrid.DataSource = new BindingList<DisplayTable>(lstPartsTable);
+            InitialDataGrid();
             this.txtPKLNo.BackColor = Color.LightYellow;
             this.txtPartID.BackColor = Color.WhiteSmoke;
             this.txtCustPart.BackColor = Color.WhiteSmoke;
