@@ -129,7 +129,15 @@ namespace CsvReadWrite
                 for (int i = 0; i < fieldString.Length; i++)
                 {
                     field = fieldString[i];
+                    // A comma inside a quoted field split it: join the pieces until its quotes pair up
+                    while (field.StartsWith("\"") && field.Split('"').Length % 2 == 0 && i + 1 < fieldString.Length)
+                    {
+                        field += "," + fieldString[++i];
+                    }
                     string tmp = field.Trim("\"'".ToCharArray());
+                    // A quoted field loses only its outer quotes, and each doubled quote in it becomes one
+                    isQuotedField = field.Length > 1 && field.StartsWith("\"") && field.EndsWith("\"");
+                    if (isQuotedField) tmp = field.Substring(1, field.Length - 2).Replace("\"\"", "\"");
                     rowList.Add(tmp);
                 }
 

@@ -12,11 +12,14 @@ namespace HT_CheckProcess.Tests
         readonly string path = Path.GetTempFileName();
 
         [Fact]
-        public void WriterQuotesFieldsWithACommaOrAQuote()
+        public void WriterQuotesFieldsWithACommaOrAQuoteAndTheReaderReadsThemBack()
         {
+            List<string> row = new List<string> { "PART-A", "box, small", "say \"hi\"", "a,\"b\",c" };
             using (CsvWriter writer = new CsvWriter(path))
-                writer.WriteRow(new List<string> { "PART-A", "box, small", "say \"hi\"" });
-            Assert.Equal("PART-A,\"box, small\",\"say \"\"hi\"\"\"", File.ReadAllLines(path)[0]);
+                writer.WriteRow(row);
+            Assert.Equal("PART-A,\"box, small\",\"say \"\"hi\"\"\",\"a,\"\"b\"\",c\"", File.ReadAllLines(path)[0]);
+            using (CsvReader reader = new CsvReader(path))
+                Assert.Equal(row, reader.ReadRow());
         }
 
         [Fact]
