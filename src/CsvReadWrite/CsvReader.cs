@@ -89,7 +89,7 @@ namespace CsvReadWrite
         {
             byte[] byteData = Encoding.Unicode.GetBytes(data.ToString());
             MemoryStream ms = new MemoryStream(byteData);
-            stream = new StreamReader(ms);
+            stream = new StreamReader(ms, Encoding.Unicode);
         }
         #endregion
 

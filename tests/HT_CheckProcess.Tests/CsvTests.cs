@@ -28,6 +28,8 @@ namespace HT_CheckProcess.Tests
             File.WriteAllText(path, "\"07\",'127.0.0.1',1433\nB,C\n");
             using (CsvReader reader = new CsvReader(path))
                 Assert.Equal(new[] { new List<string> { "07", "127.0.0.1", "1433" }, new List<string> { "B", "C" } }, reader.ReadToEnd());
+            using (CsvReader reader = new CsvReader(new StringBuilder("B,C\n")))
+                Assert.Equal(new[] { new List<string> { "B", "C" } }, reader.ReadToEnd());
         }
 
         [Fact]
