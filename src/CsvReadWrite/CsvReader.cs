@@ -20,7 +20,7 @@ namespace CsvReadWrite
             bool isBreak = false;
             do
             {
-                sr.Read(cTemp, 0, 1);
+                if (sr.Read(cTemp, 0, 1) == 0) break;
                 builder.Append(cTemp);
                 delimiterSearch.Append(cTemp);
                 string tmpStr = delimiterSearch.ToString();
@@ -30,7 +30,9 @@ namespace CsvReadWrite
 
                 if (!delimiter.StartsWith(delimiterSearch.ToString()))
                 {
-                    delimiterSearch = new StringBuilder();
+                    // Keep the longest end of what was read that still starts the delimiter
+                    while (!delimiter.StartsWith(delimiterSearch.ToString()))
+                        delimiterSearch.Remove(0, 1);
                 }
                 else
                 {
@@ -38,7 +40,7 @@ namespace CsvReadWrite
                         isBreak = true;
                 }
             } while (!sr.EndOfStream && !isBreak);
-            if (builder.Length <= 1)
+            if (builder.Length == 0)
             {
                 return null;
             }

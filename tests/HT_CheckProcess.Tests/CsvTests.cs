@@ -35,11 +35,11 @@ namespace HT_CheckProcess.Tests
         [Fact]
         public void ReadLineSplitsOnTheGivenDelimiter()
         {
-            using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes("ab||cd|e||fg"))))
+            using (StreamReader reader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes("ab||cd|e||f"))))
             {
                 Assert.Equal("ab", reader.ReadLine("||"));
                 Assert.Equal("cd|e", reader.ReadLine("||"));
-                Assert.Equal("fg", reader.ReadLine("||"));
+                Assert.Equal("f", reader.ReadLine("||"));
                 Assert.Null(reader.ReadLine("||"));
             }
         }
