@@ -103,7 +103,7 @@ namespace CsvReadWrite
                 }
                 builder.Append(",");
             }
-            builder.Remove(builder.Length - 1, 1);
+            if (builder.Length > 0) builder.Remove(builder.Length - 1, 1);
             stream.WriteLine(builder.ToString());
         }
     }
