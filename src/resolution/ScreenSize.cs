@@ -10,6 +10,12 @@ namespace resolution
         {
             foreach (Control c in top.Controls)
             {
+                // A container is halved with the controls inside it, as the form is
+                if (c.Controls.Count > 0)
+                {
+                    VGAtoQVGA(c);
+                    continue;
+                }
                 c.Left = (int)(c.Left * 0.5);
                 c.Top = (int)(c.Top * 0.5);
                 c.Width = (int)(c.Width * 0.5);
@@ -24,13 +30,22 @@ namespace resolution
             top.Top = (int)(top.Top * 0.5);
             top.Width = (int)(top.Width * 0.5);
             top.Height = (int)(top.Height * 0.5);
-            top.Font = new System.Drawing.Font(top.Font.Name,(float)(top.Font.Size * 0.5), top.Font.Style);
+            try
+            {
+                top.Font = new System.Drawing.Font(top.Font.Name,(float)(top.Font.Size * 0.5), top.Font.Style);
+            }
+            catch (System.NotSupportedException) { }
         }
 
         public static void QVGAtoVGA(Control top)
         {
             foreach (Control c in top.Controls)
             {
+                if (c.Controls.Count > 0)
+                {
+                    QVGAtoVGA(c);
+                    continue;
+                }
                 c.Left = c.Left * 2;
                 c.Top = c.Top * 2;
                 c.Width = c.Width * 2;
@@ -45,7 +60,11 @@ namespace resolution
             top.Top = top.Top * 2;
             top.Width = top.Width * 2;
             top.Height = top.Height * 2;
-            top.Font = new System.Drawing.Font(top.Font.Name, top.Font.Size * 2, top.Font.Style);
+            try
+            {
+                top.Font = new System.Drawing.Font(top.Font.Name, top.Font.Size * 2, top.Font.Style);
+            }
+            catch (System.NotSupportedException) { }
         }
     }
 }

@@ -1,6 +1,8 @@
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using Xunit;
 using static HT_CheckProcess.Tests.Harness;
 
@@ -50,6 +52,16 @@ namespace HT_CheckProcess.Tests
             Assert.Contains("Checking Process V.1.0.0.0", output);
             Assert.InRange(Size(output, "Width"), 225, 239);
             Assert.InRange(Size(output, "Height"), 255, 282);
+
+            // Controls inside a container are halved with it.
+            Button button = new Button { Bounds = new Rectangle(20, 40, 80, 30) };
+            Panel panel = new Panel { Bounds = new Rectangle(100, 100, 200, 100) };
+            panel.Controls.Add(button);
+            Form form = new Form();
+            form.Controls.Add(panel);
+            typeof(Form_Login).Assembly.GetType("resolution.ScreenSize").GetMethod("VGAtoQVGA").Invoke(null, new object[] { form });
+            Assert.Equal(new Rectangle(50, 50, 100, 50), panel.Bounds);
+            Assert.Equal(new Rectangle(10, 20, 40, 15), button.Bounds);
         }
     }
 }
