@@ -142,6 +142,8 @@ namespace HT_CheckProcess
                                     frmWarn1.ShowDialog();
                                     frmWarn1.Dispose();
                                     this.txtPKLNo.Text = string.Empty;
+                                    lstPartsTable.Clear();
+                                    this.dataGrid.DataSource = new BindingList<DisplayTable>(lstPartsTable);
                                     btScanLib = HT_CheckProcess.lib.BtScanLib.getInstance();
                                     btScanLib.OnScan += new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
                                     btScanLib.Debug = false;
@@ -155,10 +157,12 @@ namespace HT_CheckProcess
                         }
                         else
                         {
-                            // A malformed line rejects the scan, but rows added from earlier lines
-                            // of the same scan stay in lstPartsTable.
+                            // A malformed line rejects the scan, with the rows added from earlier
+                            // lines of the same scan.
                             MessageBox.Show("สแกน Customer Order ไม่ถูกต้อง");
                             this.txtPKLNo.Text = string.Empty;
+                            lstPartsTable.Clear();
+                            this.dataGrid.DataSource = new BindingList<DisplayTable>(lstPartsTable);
                             return;
                         }
                     }

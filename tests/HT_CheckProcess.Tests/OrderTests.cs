@@ -119,7 +119,7 @@ namespace HT_CheckProcess.Tests
             Sql("insert into TT_CHECK_PROCESS (QRKANBAN, SERIAL, PKL_NO, CUST_SERIAL) values ('" + OneWay("S9", "AAAAA-BBBBB") +
                 "', 'S9', 'ORD9', '" + CustomerKanban("ORD1", "AAAAA-BBBBB", "C9").Trim() + "')");
             Form_CheckProcess form = Open(false);
-            Scan("ORD9,AAAAA-BBBBB,1\n$");
+            Scan("ORD1,CCCCC-DDDDD,1\nORD9,AAAAA-BBBBB,1\n$");
             Form warning = WaitDialog();
             Assert.Equal("สแกน Order Customer No. ซ้ำ", Text(warning));
             int printed = Output.Length;
@@ -131,6 +131,7 @@ namespace HT_CheckProcess.Tests
             Scan("LD01");
             Assert.Null(Dialog());
             Assert.Equal("", Box(form, "txtPKLNo"));
+            Assert.Empty(Grid(form));
 
             Scan(Sheet);
             Scan(OneWay("S9", "AAAAA-BBBBB"));
@@ -152,8 +153,7 @@ namespace HT_CheckProcess.Tests
             Scan("ORD1,AAAAA-BBBBB,2\nORD1,CCCCC-DDDDD\n$");
             Assert.Equal("สแกน Customer Order ไม่ถูกต้อง", Expect("OK"));
             Assert.Equal("", Box(form, "txtPKLNo"));
-            Reset();
-            form = Open(true);
+            Assert.Empty(Grid(form));
             Scan(Sheet);
             Scan("ORD1,AAAAA-BBBBB,2");
             Assert.Equal("โปรดสแกน 1Way Kanban", Expect("OK"));
