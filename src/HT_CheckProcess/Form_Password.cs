@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
+using CsvReadWrite;
 
 namespace HT_CheckProcess
 {
@@ -20,8 +22,11 @@ namespace HT_CheckProcess
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-
-            if (txtPassword.Text.Trim() == "1234")
+            // The off-line code is the seventh field of Settings.csv's first row.
+            List<string> settings;
+            using (CsvReader _csvReader = new CsvReader(@"\FlashDisk\BT_FILES\drv1\QUAVEZO\Settings.csv"))
+                settings = _csvReader.ReadRow();
+            if (settings.Count > 6 && txtPassword.Text.Trim() == settings[6].Replace("\r", ""))
             {
                 Form_Login.isPassword = true;
                 this.Close();

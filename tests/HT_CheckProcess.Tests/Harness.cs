@@ -79,7 +79,7 @@ namespace HT_CheckProcess.Tests
             free.Stop();
             string db = Path.Combine(Path.GetTempPath(), "ht_test_" + Process.GetCurrentProcess().Id + ".sqlite");
             File.Delete(db);
-            File.WriteAllText(AppDir + "/Settings.csv", "07,127.0.0.1," + Port + ",TCSDB,sa,checkprocess\n");
+            File.WriteAllText(AppDir + "/Settings.csv", "07,127.0.0.1," + Port + ",TCSDB,sa,checkprocess,4321\n");
             server = Process.Start(new ProcessStartInfo("mono",
                 string.Format("\"{0}\" \"{1}\" \"{2}\" {3}", Path.Combine(Bin, "SqlServer.exe"), db, Path.Combine(Bin, "Database/schema.sql"), Port))
                 { UseShellExecute = false, RedirectStandardOutput = true });

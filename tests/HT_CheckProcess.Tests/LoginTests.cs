@@ -94,7 +94,7 @@ namespace HT_CheckProcess.Tests
         {
             CheckBox offLine = Control<CheckBox>("cbxOffLine");
             Click(offLine);
-            EnterCode("0000");
+            EnterCode("1234");
             Assert.Equal("ใส่รหัสไม่ถูกต้อง", Expect("OK"));
             Form password = Dialog();
             Assert.IsType<Form_Password>(password);
@@ -102,7 +102,7 @@ namespace HT_CheckProcess.Tests
             Assert.True(Do(() => !offLine.Checked && password.IsDisposed));
 
             Click(offLine);
-            EnterCode("1234");
+            EnterCode("4321");
             Assert.True(Do(() => offLine.Checked && Control<Timer>("timer1").Enabled));
             Click(offLine);
             Assert.Equal("คุณต้องการเปลี่ยนเป็น OnLine หรือไม่ ?", Expect("No"));
@@ -112,13 +112,13 @@ namespace HT_CheckProcess.Tests
             Assert.False(Do(() => offLine.Checked || Control<Timer>("timer1").Enabled));
 
             Click(offLine);
-            EnterCode("1234");
+            EnterCode("4321");
             Do(() => Call(login, "timer1_Tick_1", null, EventArgs.Empty));
             Assert.False(Do(() => offLine.Checked));
             Assert.Null(Dialog());
 
             Click(offLine);
-            EnterCode("1234");
+            EnterCode("4321");
             Do(() => Control<ComboBox>("cmbUsername").SelectedItem = "OP01");
             Do(() => Control<Button>("btnLogin").PerformClick());
             Assert.True(Do(() => Field<CheckBox>(CheckScreen(), "cbxOffLine").Checked));

@@ -194,7 +194,7 @@ namespace HT_CheckProcess.Tests
             Assert.False(Do(() => offLine.Checked || timer.Enabled));
             Assert.Null(Dialog());
             Click(offLine);
-            EnterCode("1234");
+            EnterCode("4321");
             Assert.True(Do(() => offLine.Checked && timer.Enabled));
         }
 
