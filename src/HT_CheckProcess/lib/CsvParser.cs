@@ -76,8 +76,9 @@ namespace HT_CheckProcess.lib
                     }
                 }
 
-                // if the trailing char was not a comma, then we have a word stuck in the word builder
-                if (wordBuilder.Length > 0) words.Add(wordBuilder.ToString());
+                // the last word is still in the word builder, empty where the line ends with a comma
+                // or an empty quoted field
+                if (wordBuilder.Length > 0 || line.Length > 0) words.Add(wordBuilder.ToString());
 
                 return words;
             }
