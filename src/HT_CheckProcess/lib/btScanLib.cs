@@ -122,6 +122,7 @@ namespace HT_CheckProcess.lib
                 if (resposCount <= 0)
                 {
                     temp = "btScanGetResultCount error ret[" + resposCount + "]";
+                    logger.Log(temp);
                 }
 
                 // Get the acquired data
@@ -137,6 +138,7 @@ namespace HT_CheckProcess.lib
                         if (resposDataSize <= 0)
                         {
                             temp = "btScanGetDataSize error ret[" + resposDataSize + "]";
+                            logger.Log(temp);
                             break;
                         }
 
@@ -150,6 +152,7 @@ namespace HT_CheckProcess.lib
                         if (res != Bt.LibDef.BtDefs.BTR_OK)
                         {
                             temp = "btScanGetData error ret[" + res + "]";
+                            logger.Log(temp);
                             break;
 
                         }
@@ -164,6 +167,7 @@ namespace HT_CheckProcess.lib
                             if (res != Bt.LibDef.BtDefs.BTR_OK)
                             {
                                 temp = "btScanGetOCRData error";
+                                logger.Log(temp);
                                 // The OCR bitmap handle is released on both the failure and the
                                 // success path. Keep that pairing if either path changes.
                                 DeleteObject(ocrDrawInfo.bitmap);
@@ -189,9 +193,9 @@ namespace HT_CheckProcess.lib
                                   + "\r\n";
                             if (Debug) logger.Log(temp);
                             DeleteObject(ocrDrawInfo.bitmap);
-                            // An exception raised here, including when nothing is subscribed, goes
-                            // to the catch below. That skips the remaining items and the restart.
-                            OnScan(resultData);
+                            // An exception raised by a handler goes to the catch below. That skips
+                            // the remaining items and the restart.
+                            if (OnScan != null) OnScan(resultData);
                         }
                         //1D code or 2D code processing
                         else
@@ -213,7 +217,7 @@ namespace HT_CheckProcess.lib
                                     "\r\nTotal number of concatenations:" + qrReport.count +
                                     "\r\n";
                             if (Debug) logger.Log(temp);
-                            OnScan(resultData);
+                            if (OnScan != null) OnScan(resultData);
 
                         }
                     }
@@ -237,8 +241,9 @@ namespace HT_CheckProcess.lib
             catch (System.MissingMethodException)
             {
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                logger.Log(ex.ToString());
             }
         }
 
@@ -266,6 +271,7 @@ namespace HT_CheckProcess.lib
                 if (codeSize <= 0)
                 {
                     temp = "btScanGetStringSize error ret[" + codeSize + "]";
+                    logger.Log(temp);
                 }
                 else
                 {
@@ -276,6 +282,7 @@ namespace HT_CheckProcess.lib
                     if (res != Bt.LibDef.BtDefs.BTR_OK)
                     {
                         temp = "btScanGetString error ret[" + res + "]";
+                        logger.Log(temp);
                     }
                     else
                     {
