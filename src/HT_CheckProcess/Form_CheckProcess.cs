@@ -123,8 +123,8 @@ namespace HT_CheckProcess
                             tempTable.Cust = ScanDetail[1];
                             tempTable.Order = ScanDetail[2];
                             tempTable.Packed = "0";
-                            // If the duplicate check against the database throws, the order is
-                            // still accepted, because the exception is swallowed.
+                            // If the duplicate check against the database throws, the error is
+                            // shown and the order sheet is rejected.
                             try{
                                 if(!cbxOffLine.Checked){
                                 CheckProcess checkProcess = new CheckProcess();
@@ -151,7 +151,12 @@ namespace HT_CheckProcess
                                     return;
                                 }
                                 }
-                            }catch(Exception){
+                            }catch(Exception ex){
+                                MessageBox.Show(ex.Message);
+                                this.txtPKLNo.Text = string.Empty;
+                                lstPartsTable.Clear();
+                                this.dataGrid.DataSource = new BindingList<DisplayTable>(lstPartsTable);
+                                return;
                             }
                             lstPartsTable.Add(tempTable);
                         }
@@ -199,7 +204,9 @@ namespace HT_CheckProcess
                                     return;
                                 }
                             }
-                        }catch(Exception){
+                        }catch(Exception ex){
+                            MessageBox.Show(ex.Message);
+                            return;
                         }
                         foreach (var tempTable in lstPartsTable)
                         {
