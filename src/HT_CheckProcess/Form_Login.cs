@@ -172,8 +172,9 @@ namespace HT_CheckProcess
             {
                 SetUserInfo();
             }
-            catch (Exception)
+            catch (Exception e1)
             {
+                MessageBox.Show(e1.Message, "Alert");
             }
             IsPasswordClose = false;
             this.Text = "Checking Process V." + typeof(Form_Login).Assembly.GetName().Version;
@@ -227,6 +228,7 @@ namespace HT_CheckProcess
                     byte[] mb = Encoding.Unicode.GetBytes(Settings[0][0] + '\0');
                     System.Runtime.InteropServices.Marshal.Copy(mb, 0, (System.IntPtr)ptr, (mb.Length));
                     Terminal.btSetHandyParameter((uint)Bt.SysLib.Terminal.btParameter.BT_HANDY_NO, (IntPtr)ptr);
+                    System.Runtime.InteropServices.Marshal.FreeCoTaskMem(ptr);
                 }
                 catch (Exception e1)
                 {
