@@ -34,9 +34,9 @@ namespace HT_CheckProcess
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    throw new ArgumentException(ex.Message);
+                    throw;
                 }
             }
             return dt;
@@ -67,9 +67,9 @@ namespace HT_CheckProcess
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    throw new ArgumentException(ex.Message);
+                    throw;
                 }
             }
             return dt;
@@ -100,9 +100,9 @@ namespace HT_CheckProcess
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    throw new ArgumentException(ex.Message);
+                    throw;
                 }
             }
             return dt;
@@ -132,9 +132,9 @@ namespace HT_CheckProcess
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    throw new ArgumentException(ex.Message);
+                    throw;
                 }
             }
             return dt;
@@ -164,9 +164,9 @@ namespace HT_CheckProcess
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    throw new ArgumentException(ex.Message);
+                    throw;
                 }
             }
             return dt;
@@ -196,9 +196,9 @@ namespace HT_CheckProcess
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    throw new ArgumentException(ex.Message);
+                    throw;
                 }
             }
             return dt;
@@ -228,9 +228,9 @@ namespace HT_CheckProcess
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    throw new ArgumentException(ex.Message);
+                    throw;
                 }
             }
             return dt;
@@ -287,6 +287,7 @@ namespace HT_CheckProcess
                         }
                         catch(Exception ex)
                         {
+                            System.Console.WriteLine(ex.Message);
                             trx.Rollback();
                             return false;
                         }
@@ -341,6 +342,7 @@ namespace HT_CheckProcess
                         }
                         catch (Exception ex)
                         {
+                            System.Console.WriteLine(ex.Message);
                             trx.Rollback();
                             return false;
                         }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
 using Xunit;
 using static HT_CheckProcess.Tests.Harness;
@@ -49,7 +50,7 @@ namespace HT_CheckProcess.Tests
                 " alter table TM_PARTS rename to TM_PARTS_OLD; alter table ProductionSchedule rename to OLD_SCHEDULE");
             try
             {
-                Assert.Throws<ArgumentException>(() => checkProcess.getDataPart("PART-A"));
+                Assert.Throws<SqlException>(() => checkProcess.getDataPart("PART-A"));
                 Assert.False(checkProcess.setStatustoWorking("5"));
                 Assert.False(checkProcess.insertCheckProcess("K", "BAD", "ORD1", "PART-A", "AAAAA-BBBBB", 1, 1, "20260101", "120000", "C", "OP01"));
                 Assert.Equal(0, Query("select * from TT_CHECK_PROCESS").Rows.Count);
