@@ -109,14 +109,14 @@ namespace HT_CheckProcess
                     // A "$" line ends the list and blank lines are skipped. Every valid line adds
                     // one part row, and txtPKLNo keeps the order number from the last line.
                     list = result.Split(Environment.NewLine.ToCharArray()).ToList();
-                    foreach (String txtPKLNo in list)
+                    foreach (String orderLine in list)
                     {
-                        if (txtPKLNo == "$")
+                        if (orderLine == "$")
                         {break;}
-                        else if (txtPKLNo == "") { continue; }
+                        else if (orderLine == "") { continue; }
                         DisplayTable tempTable = new DisplayTable();
 
-                        ScanDetail = txtPKLNo.Split(',').ToList();
+                        ScanDetail = orderLine.Split(',').ToList();
                         if (ScanDetail.Count == 3)
                         {
                             this.txtPKLNo.Text = ScanDetail[0];

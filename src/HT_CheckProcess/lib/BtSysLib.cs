@@ -10,25 +10,25 @@ namespace HT_CheckProcess.lib
 
         public static void buzzerOn(uint period, uint count)
         {
-            BT_BUZZER_PARAM form1 = new BT_BUZZER_PARAM {
+            BT_BUZZER_PARAM buzzerParam = new BT_BUZZER_PARAM {
                 dwOn = period,
                 dwOff = period,
                 dwCount = count,
                 bTone = 2,
                 bVolume = 3
             };
-            Bt.SysLib.Device.btBuzzer(1, form1);
+            Bt.SysLib.Device.btBuzzer(1, buzzerParam);
         }
 
         public static void vibrateOn(uint period, uint count)
         {
-            BT_VIBRATOR_PARAM form1 = new BT_VIBRATOR_PARAM
+            BT_VIBRATOR_PARAM vibratorParam = new BT_VIBRATOR_PARAM
             {
                 dwOn = period,
                 dwOff = period,
                 dwCount = count
             };
-            Bt.SysLib.Device.btVibrator(1, form1);
+            Bt.SysLib.Device.btVibrator(1, vibratorParam);
         }
     }
 }
