@@ -63,7 +63,7 @@ namespace HT_CheckProcess
                     sb.Append(" and USERID = @UserId order by USERID");
                     cmds.CommandText = sb.ToString();
 
-                    cmds.Parameters.AddWithValue("@UserId", _userId.ToString().Trim());
+                    cmds.Parameters.AddWithValue("@UserId", _userId.Trim());
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
@@ -96,7 +96,7 @@ namespace HT_CheckProcess
                     sb.Append(" and USERID = @UserId and (PERMISSION = 'LEADER' or PERMISSION = 'ADMINISTRATOR') order by USERID");
                     cmds.CommandText = sb.ToString();
 
-                    cmds.Parameters.AddWithValue("@UserId", _userId.ToString().Trim());
+                    cmds.Parameters.AddWithValue("@UserId", _userId.Trim());
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
@@ -128,7 +128,7 @@ namespace HT_CheckProcess
                     sb.Append(" select QRKANBAN, SERIAL from TT_CHECK_PROCESS where QRKANBAN = @scanKanban");
                     cmds.CommandText = sb.ToString();
 
-                    cmds.Parameters.AddWithValue("@scanKanban", _scanKanban.ToString().Trim());
+                    cmds.Parameters.AddWithValue("@scanKanban", _scanKanban.Trim());
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
@@ -160,7 +160,7 @@ namespace HT_CheckProcess
                     sb.Append(" select CUST_PART from TT_CHECK_PROCESS where CUST_SERIAL = @scanKanban");
                     cmds.CommandText = sb.ToString();
 
-                    cmds.Parameters.AddWithValue("@scanKanban", _scanKanban.ToString().Trim());
+                    cmds.Parameters.AddWithValue("@scanKanban", _scanKanban.Trim());
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
@@ -192,7 +192,7 @@ namespace HT_CheckProcess
                     sb.Append(" select PKL_NO from TT_CHECK_PROCESS where PKL_NO = @scanKanban");
                     cmds.CommandText = sb.ToString();
 
-                    cmds.Parameters.AddWithValue("@scanKanban", _scanKanban.ToString().Trim());
+                    cmds.Parameters.AddWithValue("@scanKanban", _scanKanban.Trim());
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
@@ -224,7 +224,7 @@ namespace HT_CheckProcess
                     sb.Append(" select CUST_PART_NUM from TM_PARTS where PART_NUM = @part");
                     cmds.CommandText = sb.ToString();
 
-                    cmds.Parameters.AddWithValue("@part", _Part.ToString().Trim());
+                    cmds.Parameters.AddWithValue("@part", _Part.Trim());
                     adapter.SelectCommand = cmds;
                     adapter.Fill(dt);
                 }
@@ -245,10 +245,6 @@ namespace HT_CheckProcess
                                         string PACKING_BY)
         {
 
-            
-            SqlConnection conn = new SqlConnection();
-            SqlCommand cmds = new SqlCommand();
-
             using (SqlConnection con = new SqlConnection(DBConstr.settingDB()))
             {
                 try
@@ -263,7 +259,6 @@ namespace HT_CheckProcess
                             {
                                 cmd.Connection = con;
                                 cmd.Transaction = trx;
-                                cmds = cmd;
 
                                 StringBuilder sb = new StringBuilder();
                                 sb.Append(" INSERT INTO TT_CHECK_PROCESS (QRKANBAN, SERIAL, PKL_NO, PART_ID, CUST_PART, ORDER_QTY, PACKED_QTY, PACKING_DATE, PACKING_TIME, CUST_SERIAL, PACKING_BY) ");
@@ -308,10 +303,6 @@ namespace HT_CheckProcess
         public Boolean setStatustoWorking(string _scheId)
         {
 
-
-            SqlConnection conn = new SqlConnection();
-            SqlCommand cmds = new SqlCommand();
-
             using (SqlConnection con = new SqlConnection(DBConstr.settingDB()))
             {
                 try
@@ -326,7 +317,6 @@ namespace HT_CheckProcess
                             {
                                 cmd.Connection = con;
                                 cmd.Transaction = trx;
-                                cmds = cmd;
 
                                 StringBuilder sb = new StringBuilder();
                                 sb.Append(" update  [ProductionSchedule] set   ");
@@ -335,7 +325,7 @@ namespace HT_CheckProcess
                                 cmd.CommandText = sb.ToString();
                                 cmd.Parameters.AddWithValue("@rootSchId", _scheId.Trim());
                                 
-                                cmds.ExecuteNonQuery();
+                                cmd.ExecuteNonQuery();
                             }
                             trx.Commit();
                             return true;
