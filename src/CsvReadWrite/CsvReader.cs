@@ -23,10 +23,6 @@ namespace CsvReadWrite
                 if (sr.Read(cTemp, 0, 1) == 0) break;
                 builder.Append(cTemp);
                 delimiterSearch.Append(cTemp);
-                string tmpStr = delimiterSearch.ToString();
-                char tmpChar = cTemp[0];
-                int tmpLen = tmpStr.Length;
-                char tmpStartChar = tmpChar;
 
                 if (!delimiter.StartsWith(delimiterSearch.ToString()))
                 {
@@ -121,9 +117,7 @@ namespace CsvReadWrite
             string row, field;
             List<string> rowList;
 
-            StreamReader streamReader = stream;
-
-            if ((row = streamReader.ReadLine()) != null)
+            if ((row = stream.ReadLine()) != null)
             {
                 rowList = new List<string>();
                 fieldString = row.Split(",".ToCharArray());
@@ -154,7 +148,7 @@ namespace CsvReadWrite
         public List<List<string>> ReadToEnd()
         {
             List<List<string>> data = new List<List<string>>();
-            List<string> rowData = new List<string>();
+            List<string> rowData;
 
             while ((rowData = ReadRow()) != null)
             {

@@ -101,8 +101,8 @@ namespace HT_CheckProcess
         /// </summary>
         private void btScanLib_OnScan(String result)
         {
-                List<String> ScanDetail = new List<string>();
-                List<String> list = new List<string>();
+                List<String> ScanDetail;
+                List<String> list;
                 if (this.txtPKLNo.Text == String.Empty)
                 {
                     // An order sheet scan may carry several lines, each "order,custPart,orderQty".
@@ -128,8 +128,7 @@ namespace HT_CheckProcess
                             try{
                                 if(!cbxOffLine.Checked){
                                 CheckProcess checkProcess = new CheckProcess();
-                                DataTable dataTable = new DataTable();
-                                dataTable = checkProcess.getDataScanOrderSheet(ScanDetail[0]);
+                                DataTable dataTable = checkProcess.getDataScanOrderSheet(ScanDetail[0]);
                                 if (dataTable.Rows.Count > 0)
                                 {
                                     // Every warning dialog first unhooks and disables the scanner,
@@ -188,8 +187,7 @@ namespace HT_CheckProcess
                         try{
                             if (!cbxOffLine.Checked) {
                                 CheckProcess checkProcess = new CheckProcess();
-                                DataTable dataTable = new DataTable();
-                                dataTable = checkProcess.getDataScanKanban(result);
+                                DataTable dataTable = checkProcess.getDataScanKanban(result);
                                 if (dataTable.Rows.Count > 0)
                                 {
                                     btScanLib.OnScan -= new HT_CheckProcess.lib.ScanEventHandler(btScanLib_OnScan);
@@ -277,8 +275,7 @@ namespace HT_CheckProcess
                         String strCust = result.Substring(15, 5) + "-" + result.Substring(20, 5);
                         if (!cbxOffLine.Checked) {
                             CheckProcess checkProcess = new CheckProcess();
-                            DataTable dataTable = new DataTable();
-                            dataTable = checkProcess.getDataScanGatewayKanban(result);
+                            DataTable dataTable = checkProcess.getDataScanGatewayKanban(result);
 
                             if (dataTable.Rows.Count > 0)
                             {
@@ -528,7 +525,7 @@ namespace HT_CheckProcess
             DataGridTableStyle ts1 = new DataGridTableStyle();
             // The style's MappingName must equal the bound list's type name, "BindingList`1", or
             // the grid ignores these column styles.
-            ts1.MappingName = new BindingList<DisplayTable>().GetType().Name;
+            ts1.MappingName = typeof(BindingList<DisplayTable>).Name;
 
 
             DataGridTextBoxColumn Part = new DataGridTextBoxColumn();

@@ -67,8 +67,7 @@ namespace HT_CheckProcess
 
         private void btScanLib_OnScan(string result)
         {
-            List<string> parameter = new List<string>();
-            parameter = result.Split('%').ToList();
+            List<string> parameter = result.Split('%').ToList();
             Users.User _user;
 
             if (!userList.TryGetValue(parameter[0], out _user))
@@ -187,8 +186,7 @@ namespace HT_CheckProcess
             passwordList = new List<Users.User>();
             List<String> _lineStr = null;
             CheckProcess cp = new CheckProcess();
-            DataTable Dt = new DataTable();
-            Dt = cp.getDataUserAll();
+            DataTable Dt = cp.getDataUserAll();
             if (Dt.Rows.Count > 0)
             {
                 cmbUsername.Items.Clear();
@@ -212,7 +210,6 @@ namespace HT_CheckProcess
 
 
             Settings = new List<List<String>>();
-            _lineStr = null;
             using (CsvReader _csvReader = new CsvReader(SETTINGS_FILE))
             {
                 while ((_lineStr = _csvReader.ReadRow()) != null)

@@ -35,10 +35,9 @@ namespace HT_CheckProcess
        }
         private void btScanLib_OnScan(string result)
         {
-            var barcode = new List<string>();
             // Fields are split on '%'. Split always returns at least one element, so barcode[0]
             // exists even for an empty scan.
-            barcode = result.Split('%').ToList();
+            var barcode = result.Split('%').ToList();
 
             // Offline, any scan closes the alarm without a permission lookup.
             if (_offLine == true)
@@ -50,10 +49,9 @@ namespace HT_CheckProcess
             else
             {
                 CheckProcess cp = new CheckProcess();
-                DataTable dt = new DataTable();
 
                 //check Leader is valid
-                dt = cp.getDataUserIDPermission(barcode[0]);
+                DataTable dt = cp.getDataUserIDPermission(barcode[0]);
                 // An unknown badge keeps the form open and still subscribed, so the next scan is
                 // checked again.
                 if (dt.Rows.Count == 0)
