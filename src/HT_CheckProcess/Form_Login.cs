@@ -113,7 +113,7 @@ namespace HT_CheckProcess
                     lblError.Visible = false;
                     btScanLib.OnScan -= new lib.ScanEventHandler(btScanLib_OnScan);
                     btScanLib.Disable();
-                    Form form = new Form_CheckProcess(true, (lblUid.Text));
+                    Form form = new Form_CheckProcess(true, lblUid.Text);
                     form.Show();
                     this.Hide();
                     return;
@@ -131,7 +131,7 @@ namespace HT_CheckProcess
                     lblError.Visible = false;
                     btScanLib.OnScan -= new lib.ScanEventHandler(btScanLib_OnScan);
                     btScanLib.Disable();
-                    Form form = new Form_CheckProcess(false, (userName));
+                    Form form = new Form_CheckProcess(false, userName);
                     form.Show();
                     this.Hide();                    
                 }
@@ -223,8 +223,8 @@ namespace HT_CheckProcess
 
                     IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(System.Runtime.InteropServices.Marshal.SizeOf(typeof(Char)) * (32 + 1));
                     byte[] mb = Encoding.Unicode.GetBytes(Settings[0][0] + '\0');
-                    System.Runtime.InteropServices.Marshal.Copy(mb, 0, (System.IntPtr)ptr, (mb.Length));
-                    Terminal.btSetHandyParameter((uint)Bt.SysLib.Terminal.btParameter.BT_HANDY_NO, (IntPtr)ptr);
+                    System.Runtime.InteropServices.Marshal.Copy(mb, 0, ptr, mb.Length);
+                    Terminal.btSetHandyParameter((uint)Bt.SysLib.Terminal.btParameter.BT_HANDY_NO, ptr);
                     System.Runtime.InteropServices.Marshal.FreeCoTaskMem(ptr);
                 }
                 catch (Exception e1)
